@@ -27,7 +27,9 @@ mysql WEBADMIN < "$root/db/WEBADMIN.sql"
 dotnet build "$root/src/EDISNSDLResponse.csproj"
 
 # The site caches the error codes at start: restart it so that it reads them anew.
-pkill -f fastcgi-mono-server4 || true
+if pkill -f fastcgi-mono-server4; then
+    while pgrep -f fastcgi-mono-server4 >/dev/null; do sleep 0.5; done
+fi
 setsid nohup fastcgi-mono-server4 /applications=/:"$root/src" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 < /dev/null &
 
 cat > "$run/nginx.conf" <<CONF
