@@ -158,7 +158,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
     {
         string sResp = string.Empty;
         Session["EdisNSDLResp"] = string.Empty;
-        const string successStatus = "00";
+        const string errorStatus = "00";
         try
         {
             ErrorLog.WriteLog("EDISNSDLResponse.aspx", "EDISRespCheck: ", sOrderISIN + nTriesCount.ToString());
@@ -190,7 +190,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                                     ErrorLog.WriteLog("EDISNSDLResponse.aspx", "EDISRespCheck: ", "order status");
                                 }
                             }
-                            else if (dtResp.AsEnumerable().Where(x => x.Field<string>("sBlkStatus") == successStatus).Count() == 0)
+                            else if (dtResp.AsEnumerable().Where(x => x.Field<string>("sBlkStatus") == errorStatus).Count() == 0)
                             {
                                 //Div for checking success status for all orders 00-error 04-success
                                 sResp = JsonConvert.SerializeObject(dtResp); //Send Response Back to Client
@@ -423,10 +423,10 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                 DataRow drResp = dtNew.NewRow();
                 string sOrdrResSource = dtResp.Rows[i]["sOrdrRespDtls"].ToString(); //Response String
                 dynamic dSourceOrderRes = JsonConvert.DeserializeObject(sOrdrResSource);//Convert to string  to JSON
-                string nStatus = dSourceOrderRes.resStatus; //Blocking status
+                string sResStatus = dSourceOrderRes.resStatus; //Blocking status
                 var dSecDtls = dSourceOrderRes.orderDtls.secDtls;
                 int nCount = dSourceOrderRes.orderDtls.secDtls.Count; //Get count of secDtls
-                if (nStatus == "00") //nStatus==00 Then a particular record has success
+                if (sResStatus == "00") //sResStatus==00 Then a particular record has success
                 {
                     drResp["ISIN"] = dtResp.Rows[i]["sISIN"].ToString();
                     drResp["ISINName"] = dtResp.Rows[i]["sISINName"].ToString();
