@@ -19,7 +19,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
     protected string strMsgCode = string.Empty;
     protected bool bHide; // Added on 01-May-2019
 
-    Dictionary<string, string> dcErrorCodes = (System.Collections.Generic.Dictionary<string, string>)HttpContext.Current.Cache["EDISErrorCodes"];
+    Dictionary<string, string> dcErrorCodes = (Dictionary<string, string>)HttpContext.Current.Cache["EDISErrorCodes"];
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -110,7 +110,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                         if (sResp != "")
                         {
                             hdfldresponse.Value = FinalNSDLRevokeResponse(sResp); //For India FE
-                            DataTable dtResp_revoke = (DataTable)JsonConvert.DeserializeObject(sResp.ToString(), (typeof(DataTable)));
+                            DataTable dtResp_revoke = JsonConvert.DeserializeObject<DataTable>(sResp);
                             if (dtResp_revoke.AsEnumerable().Where(x => x.Field<string>("ReqStatus").ToUpper() == ("Success").ToUpper()).Count() > 0)
                             {
                                 bHide = false;
@@ -279,7 +279,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                     drResp["DPId"] = dtResp.Rows[i]["sDPId"].ToString(); //Added on 4-Jan-2016
                     drResp["TransactionRefNo"] = dtResp.Rows[i]["sTransactionRefNo"].ToString(); //Added on 6-Jan-2016
                     drResp["BrokerOrdrNo"] = dtResp.Rows[i]["sBrkrOrdrno"].ToString(); //Added on 6-Jan-2016
-                    drResp["Qty"] = dtResp.Rows[i]["nOriginalQty"].ToString(); ; //Added on 11-Jan-2016
+                    drResp["Qty"] = dtResp.Rows[i]["nOriginalQty"].ToString(); //Added on 11-Jan-2016
                     drResp["UserId"] = dtResp.Rows[i]["sUserId"].ToString(); //Added on 4-Jan-2016
                     drResp["GroupId"] = dtResp.Rows[i]["sGroupId"].ToString(); //Added on 4-Jan-2016
                     dtNew.Rows.Add(drResp);
@@ -312,7 +312,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
         {
             if (sResp.Length > 0)
             {
-                dtNew = (DataTable)(JsonConvert.DeserializeObject(sResp.ToString(), (typeof(DataTable))));
+                dtNew = JsonConvert.DeserializeObject<DataTable>(sResp);
             }
         }
         catch (Exception ex)
@@ -365,19 +365,19 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                 dtScripRes1.Columns.Add("Status");
                 dtScripRes1.Columns.Add("StatusCode");
                 dtScripRes1.Columns.Add("ErrorDesc");
-                DataTable dtResp = (DataTable)(JsonConvert.DeserializeObject(sResp.ToString(), (typeof(DataTable))));
+                DataTable dtResp = JsonConvert.DeserializeObject<DataTable>(sResp);
                 for (int i = 0; i < dtResp.Rows.Count; i++)
                 {
-                    OrdResp.Depository = dtResp.Rows[i]["Depository"].ToString(); ;
-                    OrdResp.UserId = dtResp.Rows[i]["UserId"].ToString(); ;
-                    OrdResp.GroupId = dtResp.Rows[i]["GroupId"].ToString(); ;
-                    OrdResp.BrokerOrdrNo = dtResp.Rows[i]["BrokerOrdrNo"].ToString(); ;
-                    OrdResp.RefNum = dtResp.Rows[i]["RefNum"].ToString(); ;
+                    OrdResp.Depository = dtResp.Rows[i]["Depository"].ToString();
+                    OrdResp.UserId = dtResp.Rows[i]["UserId"].ToString();
+                    OrdResp.GroupId = dtResp.Rows[i]["GroupId"].ToString();
+                    OrdResp.BrokerOrdrNo = dtResp.Rows[i]["BrokerOrdrNo"].ToString();
+                    OrdResp.RefNum = dtResp.Rows[i]["RefNum"].ToString();
                     if (dtResp.Rows[i]["ReqStatus"].ToString() == "Success")
                     {
                         if (i == 0)
                         {
-                            OrdResp.dpId = dtResp.Rows[i]["DPId"].ToString(); ;
+                            OrdResp.dpId = dtResp.Rows[i]["DPId"].ToString();
                             OrdResp.Status = dtResp.Rows[i]["ReqStatus"].ToString();
                             OrdResp.TransRefNum = dtResp.Rows[i]["TransactionRefNo"].ToString();
                         }
@@ -387,7 +387,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                         dRow1["Qty"] = dtResp.Rows[i]["Qty"].ToString();
                         dRow1["Status"] = dtResp.Rows[i]["sBlkStatus"].ToString() == "04" ? "Success" : "Failure"; //(02-Apr-2021) WAVE-560 Differentiate No Fund and Response Timeout using statuscode 
                         dRow1["StatusCode"] = dtResp.Rows[i]["sBlkStatus"].ToString();//(02-Apr-2021) WAVE-560 Differentiate No Fund and Response Timeout using statuscode 
-                        dRow1["ErrorDesc"] = dtResp.Rows[i]["Desc"].ToString(); ;
+                        dRow1["ErrorDesc"] = dtResp.Rows[i]["Desc"].ToString();
                         dtScripRes1.Rows.Add(dRow1);
                     }
                     else
@@ -424,7 +424,6 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                 string sOrdrResSource = dtResp.Rows[i]["sOrdrRespDtls"].ToString(); //Response String
                 dynamic dSourceOrderRes = JsonConvert.DeserializeObject(sOrdrResSource);//Convert to string  to JSON
                 string sResStatus = dSourceOrderRes.resStatus; //Blocking status
-                var dSecDtls = dSourceOrderRes.orderDtls.secDtls;
                 int nCount = dSourceOrderRes.orderDtls.secDtls.Count; //Get count of secDtls
                 if (sResStatus == "00") //sResStatus==00 Then a particular record has success
                 {
@@ -521,7 +520,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                 dtScripRes1.Columns.Add("ISINName");
                 dtScripRes1.Columns.Add("Desc");
                 dtScripRes1.Columns.Add("Status");
-                DataTable dtResp = (DataTable)(JsonConvert.DeserializeObject(sResp.ToString(), (typeof(DataTable))));
+                DataTable dtResp = JsonConvert.DeserializeObject<DataTable>(sResp);
                 for (int i = 0; i < dtResp.Rows.Count; i++)
                 {
                     DataRow dRow1 = dtScripRes1.NewRow();
@@ -529,7 +528,7 @@ public partial class EDISNSDLResponse : FT.BasePageUI
                         dRow1["ISIN"] = dtResp.Rows[i]["ISIN"].ToString();
                         dRow1["ISINName"] = dtResp.Rows[i]["ISINName"].ToString();
                         dRow1["Desc"] = dtResp.Rows[i]["Desc"].ToString();
-                        dRow1["Status"] = dtResp.Rows[i]["ReqStatus"].ToString(); ;
+                        dRow1["Status"] = dtResp.Rows[i]["ReqStatus"].ToString();
                     }
                     dtScripRes1.Rows.Add(dRow1);
                 }
